@@ -74,15 +74,13 @@ public class DraggableTut : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 	
 	public void OnEndDrag(PointerEventData eventData) {
 		
-		// Read before the placeholder is destroyed, because both branches below use it.
+		// The full-zone branch below uses it.
 		int placeholderParent_original = placeholderParent.GetComponent<DropZoneTut>().max_size;
 
 		//placeholder if NOT full
 		if (!placeholderParent.GetComponent<DropZoneTut>().isFull()) { 
 			this.transform.SetParent(this.parentToReturnTo);
-			// When the zone has room, the card goes to index max_size, not to the placeholder's
-			// slot.
-			this.transform.SetSiblingIndex(placeholderParent_original);
+			this.transform.SetSiblingIndex(placeholder.transform.GetSiblingIndex());
 			Destroy(this.placeholder);
 		} else { 
 			// A full zone pushes one existing card back to the card's original parent.

@@ -136,7 +136,17 @@ public class SceneController : MonoBehaviour
         panel.SetActive(false);
         button.SetActive(true);
         // Cards are detached before the hand is rebuilt. originalCard is reattached and reused as
-        // the first card.
+        // the first card, as oppCard is below; the copies of both are destroyed.
+        foreach (GameObject zone in new GameObject[] { hand, plPanel, hitzone1, hitzone2 })
+        {
+            for (int i = 0; i < zone.transform.childCount; i++)
+            {
+                if (zone.transform.GetChild(i).gameObject != originalCard && zone.transform.GetChild(i).gameObject != oppCard)
+                {
+                    Destroy(zone.transform.GetChild(i).gameObject);
+                }
+            }
+        }
         hand.transform.DetachChildren();
         plPanel.transform.DetachChildren();
         hitzone1.transform.DetachChildren();

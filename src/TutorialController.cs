@@ -174,11 +174,12 @@ public class TutorialController : MonoBehaviour
         // At step 14 the text is done and the next press returns to the menu scene.
         if (tutStep < 14)
         {
-            // At step 8 the player must drag cards to move on, so both step-1 buttons are hidden.
+            // Leaving step 8, both step-1 buttons are hidden; step 9 still has its back button.
             if (tutStep == 8)
             {
                 tutNextButton1.SetActive(false);
                 tutPrevButton1.SetActive(false);
+                tutPrevButton2.SetActive(true);
             }
             else
             {

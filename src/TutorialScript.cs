@@ -63,8 +63,10 @@ public class TutorialScript : MonoBehaviour
         {
             FileStream saveFile = File.Open(Application.persistentDataPath + "/playerInfo.dat", FileMode.Open);
             StreamReader reader = new StreamReader(saveFile);
-            PlayerData data = JsonUtility.FromJson<PlayerData>(reader.ReadToEnd());
+            // Closed before parsing, so a damaged save doesn't keep the file open.
+            string json = reader.ReadToEnd();
             reader.Close();
+            PlayerData data = JsonUtility.FromJson<PlayerData>(json);
 
 
             health = data.health;

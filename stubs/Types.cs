@@ -155,7 +155,7 @@ namespace UnityEngine
         {
             get
             {
-                dataPath ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData), "card-baseball");
+                dataPath ??= Path.Combine(Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData, Environment.SpecialFolderOption.Create), "card-baseball");
                 Directory.CreateDirectory(dataPath);
                 return dataPath;
             }
