@@ -136,14 +136,15 @@ public class SceneController : MonoBehaviour
         panel.SetActive(false);
         button.SetActive(true);
         // Cards are detached before the hand is rebuilt. originalCard is reattached and reused as
-        // the first card, as oppCard is below; the copies of both are destroyed.
+        // the first card, and oppCard stays in hitzone2 below; their copies are destroyed.
         foreach (GameObject zone in new GameObject[] { hand, plPanel, hitzone1, hitzone2 })
         {
             for (int i = 0; i < zone.transform.childCount; i++)
             {
-                if (zone.transform.GetChild(i).gameObject != originalCard && zone.transform.GetChild(i).gameObject != oppCard)
+                GameObject card = zone.transform.GetChild(i).gameObject;
+                if (card != originalCard && card != oppCard)
                 {
-                    Destroy(zone.transform.GetChild(i).gameObject);
+                    Destroy(card);
                 }
             }
         }
