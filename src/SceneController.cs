@@ -2,6 +2,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
 using System.Collections.Generic;
+using System.Linq;
 
 public class SceneController : MonoBehaviour
 {
@@ -193,10 +194,9 @@ public class SceneController : MonoBehaviour
         }
 
         aiHand = Shuffle(numbers2);
-        GameObject makeup = move;
         // The AI pitches from aiHand[0]. The rest of aiHand is the queue of later pitches.
-        makeup.GetComponent<Image>().sprite = images[aiHand[0]];
-        makeup.GetComponent<CardID>().setCardID(aiHand[0]);
+        move.GetComponent<Image>().sprite = images[aiHand[0]];
+        move.GetComponent<CardID>().setCardID(aiHand[0]);
 
         updateScore();
     }
@@ -231,7 +231,7 @@ public class SceneController : MonoBehaviour
             playerHand = old.ToArray();
 
             // Removes the pitched card so the next pitch is aiHand[0].
-            aiHand = System.Linq.Enumerable.ToArray(System.Linq.Enumerable.Skip(aiHand, 1));
+            aiHand = aiHand.Skip(1).ToArray();
 
             if (hit)
             {
@@ -341,8 +341,7 @@ public class SceneController : MonoBehaviour
 
     void advanceRunners(int run)
     {
-        int num = run ;
-        switch (num)
+        switch (run)
         {
             case 1:
                 // On a single, only forced runners move. With runners on first and third, the
@@ -432,9 +431,8 @@ public class SceneController : MonoBehaviour
 
     void OnStrike()
     {
-        GameObject newMove = move;
-        newMove.GetComponent<Image>().sprite = images[aiHand[0]];
-        newMove.GetComponent<CardID>().setCardID(aiHand[0]);
+        move.GetComponent<Image>().sprite = images[aiHand[0]];
+        move.GetComponent<CardID>().setCardID(aiHand[0]);
 
         panel.SetActive(false);
         result.SetActive(false);

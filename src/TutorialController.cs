@@ -121,8 +121,7 @@ public class TutorialController : MonoBehaviour
             hitzone2.SetActive(true);
             hittext.SetActive(true);
             // The tutorial outcome is scripted as a double no matter which cards were played.
-            int hit = 2;
-            advanceRunners(hit);
+            advanceRunners(2);
             updateBaseImage();
             next.SetActive(true);
             tutPanel2.SetActive(true);
@@ -163,9 +162,9 @@ public class TutorialController : MonoBehaviour
     {
         // Base flags form a 3-bit index: first=1, second=2, third=4. A runner only on second gives
         // 0+2+0 = 2, so baseImages needs eight entries.
-        int base1 = (int)(System.Char.GetNumericValue(bases[0]));
-        int base2 = (int)(System.Char.GetNumericValue(bases[1])) * 2;
-        int base3 = (int)(System.Char.GetNumericValue(bases[2])) * 4;
+        int base1 = (int)char.GetNumericValue(bases[0]);
+        int base2 = (int)char.GetNumericValue(bases[1]) * 2;
+        int base3 = (int)char.GetNumericValue(bases[2]) * 4;
         field.GetComponent<SpriteRenderer>().sprite = baseImages[base1 + base2 + base3];
     }
 
