@@ -77,25 +77,25 @@ public class Draggable : MonoBehaviour, IBeginDragHandler, IDragHandler, IEndDra
 		} else { 
 			// When the zone is full, one card already in it is sent back to the parent the dragged
 			// card came from.
-			int placeholderParent_at = placeholder.transform.GetSiblingIndex(); //orignal position - accounts for 7 hand limits and 1 addition
-			int placeholderParent_original = placeholderParent.GetComponent<DropZone>().max_size;
+			int placeholderIndex = placeholder.transform.GetSiblingIndex(); //orignal position - accounts for 7 hand limits and 1 addition
+			int maxSize = placeholderParent.GetComponent<DropZone>().max_size;
 			Destroy(this.placeholder);
 
 			Transform out_of_bounds;
 			// If the drop is past the last allowed slot, the card at max_size - 1 is the one
 			// displaced.
-			if (placeholderParent_at < placeholderParent_original) {
-				out_of_bounds = placeholderParent.GetChild(placeholderParent_at + 1);
+			if (placeholderIndex < maxSize) {
+				out_of_bounds = placeholderParent.GetChild(placeholderIndex + 1);
 				out_of_bounds.SetParent(this.originalParent);
 				out_of_bounds.GetComponent<CanvasGroup>().blocksRaycasts = true;
 				this.transform.SetParent(this.parentToReturnTo);
-				this.transform.SetSiblingIndex(placeholderParent_at);
+				this.transform.SetSiblingIndex(placeholderIndex);
 			} else {
-				out_of_bounds = placeholderParent.GetChild(placeholderParent_original - 1);
+				out_of_bounds = placeholderParent.GetChild(maxSize - 1);
 				out_of_bounds.SetParent(this.originalParent);
 				out_of_bounds.GetComponent<CanvasGroup>().blocksRaycasts = true;
 				this.transform.SetParent(this.parentToReturnTo);
-				this.transform.SetSiblingIndex(placeholderParent_original - 1);
+				this.transform.SetSiblingIndex(maxSize - 1);
 			}
 			Debug.Log("ELSE");
 		}

@@ -75,7 +75,7 @@ public class DraggableTut : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 	public void OnEndDrag(PointerEventData eventData) {
 		
 		// The full-zone branch below uses it.
-		int placeholderParent_original = placeholderParent.GetComponent<DropZoneTut>().max_size;
+		int maxSize = placeholderParent.GetComponent<DropZoneTut>().max_size;
 
 		//placeholder if NOT full
 		if (!placeholderParent.GetComponent<DropZoneTut>().isFull()) { 
@@ -84,22 +84,22 @@ public class DraggableTut : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 			Destroy(this.placeholder);
 		} else { 
 			// A full zone pushes one existing card back to the card's original parent.
-			int placeholderParent_at = placeholder.transform.GetSiblingIndex(); //original position - accounts for 7 hand limits and 1 addition
+			int placeholderIndex = placeholder.transform.GetSiblingIndex(); //original position - accounts for 7 hand limits and 1 addition
 			Destroy(this.placeholder);
 			
 			Transform out_of_bounds;
-			if (placeholderParent_at < placeholderParent_original) {
-				out_of_bounds = placeholderParent.GetChild(placeholderParent_at + 1);
+			if (placeholderIndex < maxSize) {
+				out_of_bounds = placeholderParent.GetChild(placeholderIndex + 1);
 				out_of_bounds.SetParent(this.originalParent);
 				out_of_bounds.GetComponent<CanvasGroup>().blocksRaycasts = true;
 				this.transform.SetParent(this.parentToReturnTo);
-				this.transform.SetSiblingIndex(placeholderParent_at);
+				this.transform.SetSiblingIndex(placeholderIndex);
 			} else {
-				out_of_bounds = placeholderParent.GetChild(placeholderParent_original - 1);
+				out_of_bounds = placeholderParent.GetChild(maxSize - 1);
 				out_of_bounds.SetParent(this.originalParent);
 				out_of_bounds.GetComponent<CanvasGroup>().blocksRaycasts = true;
 				this.transform.SetParent(this.parentToReturnTo);
-				this.transform.SetSiblingIndex(placeholderParent_original - 1);
+				this.transform.SetSiblingIndex(maxSize - 1);
 			}
 		}
 		// The tutorial is told only when the card ended up in a different zone, and that locks

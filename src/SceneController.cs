@@ -87,8 +87,8 @@ public class SceneController : MonoBehaviour
     /// <summary>
     /// Seven card ids with two copies each. Both hands are shuffled from these 14 cards.
     /// </summary>
-    int[] numbers = { 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6 };
-    int[] numbers2 = { 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6 };
+    int[] playerDeck = { 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6 };
+    int[] aiDeck = { 0, 0, 1, 1, 2, 2, 3, 3, 4, 4, 5, 5, 6, 6 };
     /// <summary>
     /// Indexed by card id. isHit compares these values by adding them.
     /// </summary>
@@ -109,11 +109,11 @@ public class SceneController : MonoBehaviour
 		}
     }
 
-    int[] Shuffle(int[] numbers)
+    int[] Shuffle(int[] deck)
     {
         // Fisher-Yates shuffle on a clone, so the source deck is never reordered. The int
         // Random.Range excludes its upper bound.
-        int[] newArray = (int[])numbers.Clone();
+        int[] newArray = (int[])deck.Clone();
         for (int i = 0; i < newArray.Length; ++i)
         {
             int tmp = newArray[i];
@@ -169,7 +169,7 @@ public class SceneController : MonoBehaviour
        
         originalCard.transform.SetParent(hand.transform);
 
-        playerHand = Shuffle(numbers);
+        playerHand = Shuffle(playerDeck);
         // The player holds 7 of the 14 cards.
         playerHand = new List<int>(playerHand).GetRange(0, 7).ToArray();
         GameObject newCard;
@@ -193,7 +193,7 @@ public class SceneController : MonoBehaviour
 
         }
 
-        aiHand = Shuffle(numbers2);
+        aiHand = Shuffle(aiDeck);
         // The AI pitches from aiHand[0]. The rest of aiHand is the queue of later pitches.
         move.GetComponent<Image>().sprite = images[aiHand[0]];
         move.GetComponent<CardID>().setCardID(aiHand[0]);
@@ -307,12 +307,12 @@ public class SceneController : MonoBehaviour
             }
             hitzone2.SetActive(true);
             hittext.SetActive(true);
-            bool flag = false;
+            bool missed = false;
             int runCount = 0;
 
             // Counts consecutive hits from the first card and stops at the first miss. runCount
             // 0..4 is the number of bases gained.
-            for (int i = 0; (!flag) && (i < 4); i++)
+            for (int i = 0; (!missed) && (i < 4); i++)
             {
                 int playerCard = hitzone1.transform.GetChild(i).GetComponent<CardID>().cardID;
                 int playerVal = numvals[playerCard];
@@ -321,7 +321,7 @@ public class SceneController : MonoBehaviour
                     runCount++;
                 } else
                 {
-                    flag = true;
+                    missed = true;
                 }
             }
 
@@ -554,16 +554,16 @@ public class SceneController : MonoBehaviour
 	void updateInnScores(){
 
 		if (inn == startInn){
-			int inningTotal = aiStats[1] + aiStats[2] + aiStats[3] + aiStats[4];
+			int totalHits = aiStats[1] + aiStats[2] + aiStats[3] + aiStats[4];
 			// inning has already been incremented, so inning - 2 is the half just finished. For
 			// example, reaching inning 3 writes index 1.
 			ainScores[inning - 2].GetComponent<Text>().text = aiScores[inning - 2].ToString();
-			ainScores[max_innings + 1].GetComponent<Text>().text = inningTotal.ToString();
+			ainScores[max_innings + 1].GetComponent<Text>().text = totalHits.ToString();
 			ainScores[max_innings].GetComponent<Text>().text = aiScore.ToString();
 		} else {
-			int inningTotal = playerStats[1] + playerStats[2] + playerStats[3] + playerStats[4];
+			int totalHits = playerStats[1] + playerStats[2] + playerStats[3] + playerStats[4];
 			piScores[inning - 1].GetComponent<Text>().text = pScores[inning - 1].ToString();
-			piScores[max_innings + 1].GetComponent<Text>().text = inningTotal.ToString();
+			piScores[max_innings + 1].GetComponent<Text>().text = totalHits.ToString();
 			piScores[max_innings].GetComponent<Text>().text = playerScore.ToString();
 		}
 	}
