@@ -74,9 +74,6 @@ public class DraggableTut : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 	
 	public void OnEndDrag(PointerEventData eventData) {
 		
-		// The full-zone branch below uses it.
-		int maxSize = placeholderParent.GetComponent<DropZoneTut>().max_size;
-
 		//placeholder if NOT full
 		if (!placeholderParent.GetComponent<DropZoneTut>().isFull()) { 
 			this.transform.SetParent(this.parentToReturnTo);
@@ -85,6 +82,7 @@ public class DraggableTut : MonoBehaviour, IBeginDragHandler, IDragHandler, IEnd
 		} else { 
 			// A full zone pushes one existing card back to the card's original parent.
 			int placeholderIndex = placeholder.transform.GetSiblingIndex(); //original position - accounts for 7 hand limits and 1 addition
+			int maxSize = placeholderParent.GetComponent<DropZoneTut>().max_size;
 			Destroy(this.placeholder);
 			
 			Transform out_of_bounds;
